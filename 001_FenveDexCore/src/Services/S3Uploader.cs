@@ -1,0 +1,47 @@
+using Amazon;
+using Amazon.S3;
+using Amazon.S3.Transfer;
+using Microsoft.AspNetCore.Http;
+using Microsoft.EntityFrameworkCore;
+using FenveDex.Core;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Threading.Tasks;
+
+namespace FenveDex.Core.Services
+{
+    public class S3Uploader
+    {
+        
+        private static IAmazonS3 s3Client;
+        private static readonly RegionEndpoint bucketRegion = RegionEndpoint.EUCentral1;
+
+        public static async Task UploadFileAsync(IFormFile file, string? bucketName = null, string? keyName = null)
+        {
+            s3Client = new AmazonS3Client("YOUR_AWS_ACCESS_KEY_ID", "YOUR_AWS_SECRET_ACCESS_KEY", bucketRegion);
+            if(bucketName == null)
+                bucketName = "example-media-bucket";
+            if(keyName == null)
+                keyName = "silver-screen/media/" + file.FileName;
+
+            using (var newMemoryStream = new MemoryStream())
+            {
+                file.CopyTo(newMemoryStream);
+
+                var uploadRequest = new TransferUtilityUploadRequest
+                {                   
+                    InputStream = newMemoryStream,
+                    Key = keyName,
+                    BucketName = bucketName,
+                    CannedACL = S3CannedACL.PublicRead
+                };
+
+                var fileTransferUtility = new TransferUtility(s3Client);
+                await fileTransferUtility.UploadAsync(uploadRequest);
+
+            }
+
+        }
+    }
+}
