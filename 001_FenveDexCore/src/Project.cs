@@ -71,7 +71,7 @@ namespace FenveDex.Core
         {
             get
             {
-                return VideoPlayer == VideoPlayer.BITMOVIN
+                return VideoPlayer == VideoPlayer.Bitmovin
                     ? Env.Settings.BitmovinPlayerKey
                     : Env.Settings.THEOPlayerKey;
             }
@@ -86,7 +86,7 @@ namespace FenveDex.Core
             // Same choice as DefaultPlayerKey. A null, empty or whitespace-only CustomPlayerKey
             // counts as unset and falls back to the environment key.
             get {  if (string.IsNullOrWhiteSpace(CustomPlayerKey))
-                    return VideoPlayer == VideoPlayer.BITMOVIN
+                    return VideoPlayer == VideoPlayer.Bitmovin
                     ? Env.Settings.BitmovinPlayerKey
                     : Env.Settings.THEOPlayerKey;
                 else return CustomPlayerKey;

@@ -159,7 +159,7 @@ namespace AspNetCore
                 {
                     WriteLiteral("                        <input class=\"form-control\"");
                     BeginWriteAttribute("value", " value=\"", 10157, "\"", 10216, 1);
-                    WriteAttributeValue("", 10165, FenveDex.Core.ContentString.ResourceManager.GetString(field.Name), 10165, 51, false);
+                    WriteAttributeValue("", 10165, FenveDex.Core.Localization.ContentString.ResourceManager.GetString(field.Name), 10165, 51, false);
                     EndWriteAttribute();
                     WriteLiteral(" />\r\n");
                 }
@@ -204,7 +204,7 @@ namespace AspNetCore
                         {
                             WriteLiteral("                                <input class=\"form-control\"");
                             BeginWriteAttribute("value", " value=\"", 11302, "\"", 11361, 1);
-                            WriteAttributeValue("", 11310, FenveDex.Core.ContentString.ResourceManager.GetString(field.Name), 11310, 51, false);
+                            WriteAttributeValue("", 11310, FenveDex.Core.Localization.ContentString.ResourceManager.GetString(field.Name), 11310, 51, false);
                             EndWriteAttribute();
                             WriteLiteral(" />\r\n");
                         }

@@ -33,7 +33,7 @@ using FenveDex.Web;
 #line default
 #line hidden
 #line 5 "/Views/User/WatchLayout.TALRERIO.partial.cshtml"
-
+using FenveDex.Core.Helpers;
 #line default
 #line hidden
 #line 6 "/Views/User/WatchLayout.TALRERIO.partial.cshtml"
@@ -297,7 +297,7 @@ WriteAttributeValue("", 2439, Model.AnotherDeviceBackgroundStyle, 2439, 35, fals
       
         // The chat partial is chosen by ChatSetting. Private renders ChatPrivate.partial and
         // TALRERIOGroup renders ChatGroup.partial. Any other value renders no chat at all.
-        if (Model.Project.ChatSetting == ChatSetting.Private)
+        if (Model.Project.ChatSetting == ChatSetting.PrivateChat)
         {
 
 #line default
@@ -327,7 +327,7 @@ WriteAttributeValue("", 2439, Model.AnotherDeviceBackgroundStyle, 2439, 35, fals
 #nullable restore
 #line 60 "/Views/User/WatchLayout.TALRERIO.partial.cshtml"
         }
-        else if (Model.Project.ChatSetting == ChatSetting.TALRERIOGroup)
+        else if (Model.Project.ChatSetting == ChatSetting.GroupChat)
         {
 
 #line default
@@ -756,7 +756,7 @@ WriteAttributeValue("", 5719, artistProfile.WebsiteUrl, 5719, 19, false);
                     // Sections that are not MobileOnly render as a plain list. A Hidden section
                     // also gets the mobile-hide class. MobileOnly sections take the else branch
                     // and render as a collapsible block with a toggle header.
-                    if (infoSection.MobileState != InfoSectionMobileState.MobileOnly)
+                    if (infoSection.MobileState != InfoSectionMobileState.Collapse)
                     {
 
 #line default

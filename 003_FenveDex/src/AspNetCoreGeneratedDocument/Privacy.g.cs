@@ -9,20 +9,10 @@ namespace AspNetCoreGeneratedDocument
     using Microsoft.AspNetCore.Mvc.Rendering;
     using Microsoft.AspNetCore.Mvc.ViewFeatures;
     #nullable restore
-    using FenveDex.Core.Model;
 
     using Microsoft.AspNetCore.Http;
     using Microsoft.AspNetCore.Identity;
     using Microsoft.AspNetCore.Mvc.ViewFeatures;
-    using FenveDex.Web.Areas.Identity.Models;
-    using static ImageHandler;
-    using static LessonHandler;
-    using static ScreenGalleryHandler;
-    using static ImageSelector;
-    using static VideoFileOrigin;
-    using static VisibilityTypeList;
-    using static HitRateTypeList;
-    using static AvailabilityTypeList;
     using static Microsoft.AspNetCore.Http.StatusCodes;
 
     #line default

@@ -38,11 +38,11 @@ namespace FenveDex.Web
             {
                 // WebRTC streams use the viewer's own link, so User must be loaded; other stream
                 // types share the project's anonymous link.
-                string url = (Project.StreamType == StreamType.WowzaWebRTC) ? User.WatchUrl : Project.AnonymousStreamUrl;
+                string url = (Project.StreamType == StreamType.UserAccountsWithIndividualStreams) ? User.WatchUrl : Project.AnonymousStreamUrl;
 
                 // The link is tokenized only for Widevine projects with a secure-token secret set;
                 // otherwise it is returned unchanged.
-                if (Project.DRMType == DRMType.Widevine
+                if (Project.DRMType == DRMType.WowzaSecureToken
                     && !string.IsNullOrEmpty(Project.WowzaSecureTokenSecret)
                     && !string.IsNullOrEmpty(Project.WowzaSecureTokenSecret))
                 {
@@ -59,7 +59,7 @@ namespace FenveDex.Web
             {
                 // Tracking is off outside the live environment, whatever the project setting.
                 return !Env.Settings.IsLive
-                    || Project.YouboraLoggingType == YouboraLoggingType.Disable;
+                    || Project.YouboraLoggingType == YouboraLoggingType.Disabled;
             }
         }
 
@@ -90,10 +90,10 @@ namespace FenveDex.Web
 
                 switch (Project.Layout)
                 {
-                    case Layout.ChatBesideStream: // 50% stream
+                    case Layout.SideBySide: // 50% stream
                         return "col-lg-6";
 
-                    case Layout.QAOnRight:  // 75% stream
+                    case Layout.SideBySide75:  // 75% stream
                         return "col-lg-9";
                     default:
                         return "";
@@ -160,10 +160,10 @@ namespace FenveDex.Web
                 // Pairs with LayoutStream so the row sums to 12 columns: 6 plus 6, or 9 plus 3.
                 switch (Project.Layout)
                 {
-                    case Layout.ChatBesideStream: // 50% stream
+                    case Layout.SideBySide: // 50% stream
                         return "col-lg-6";
 
-                    case Layout.QAOnRight:  // 75% stream
+                    case Layout.SideBySide75:  // 75% stream
                         return "col-lg-3";
                     default:
                         return "col-12";

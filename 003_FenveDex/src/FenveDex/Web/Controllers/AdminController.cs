@@ -118,7 +118,7 @@ namespace FenveDex.Web.Controllers
                 projectAdminService.SetDefaults(project);
 
                 // ParentProjectId is only allowed on VOD streams
-                if (project.StreamType != StreamType.Vod)
+                if (project.StreamType != StreamType.UserAccounts)
                 {
                     project.ParentProjectId = null;
                 }
@@ -136,7 +136,7 @@ namespace FenveDex.Web.Controllers
         void SetupParentProjectsList()
         {
             var parentProjects = db.Projects
-                .Where(p => !p.ParentProjectId.HasValue && !p.IsArchived && p.StreamType == StreamType.Vod)
+                .Where(p => !p.ParentProjectId.HasValue && !p.IsArchived && p.StreamType == StreamType.UserAccounts)
                 .Select(p => new Microsoft.AspNetCore.Mvc.Rendering.SelectListItem()
                 {
                     Text = p.Name + string.Format(" ({0})", p.ProjectId),

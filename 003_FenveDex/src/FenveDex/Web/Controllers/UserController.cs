@@ -10,6 +10,7 @@ using Microsoft.EntityFrameworkCore;
 using Microsoft.AspNetCore.Mvc;
 using FenveDex.Web.Models;
 using FenveDex.Core;
+using FenveDex.Core.Localization;
 using Microsoft.AspNetCore.Mvc.Rendering;
 using Microsoft.AspNetCore.Identity;
 using FenveDex.Core.Services;
@@ -90,7 +91,7 @@ namespace FenveDex.Web.Controllers
             {
                 // IP lock applies to non-admins only. An empty stored IP passes, so the first
                 // login can record one.
-                if (model.Project.UserLockType == UserLockType.IPAddress && !String.IsNullOrEmpty(model.User.IPAddress) && model.User.IPAddress != ipAddress)
+                if (model.Project.UserLockType == UserLockType.IPAddressLock && !String.IsNullOrEmpty(model.User.IPAddress) && model.User.IPAddress != ipAddress)
                 {
                     return View("LockedAccount", model.Project);
                 }
@@ -101,7 +102,7 @@ namespace FenveDex.Web.Controllers
             {
                 return Redirect(model.User.ScreeningUrlNoRoot);
             }
-            if (model.Project.ChatSetting == ChatSetting.Open)
+            if (model.Project.ChatSetting == ChatSetting.GroupChat)
             {
                 model.Chat = await GetLatestChat(model.Project.ProjectId);
             }
@@ -139,7 +140,7 @@ namespace FenveDex.Web.Controllers
             {
                 return Redirect(model.User.ScreeningUrlNoRoot);
             }
-            if(model.User.Project.ChatSetting == ChatSetting.Open)
+            if(model.User.Project.ChatSetting == ChatSetting.GroupChat)
             {
                 model.Chat = await GetLatestChat(model.Project.ProjectId);
             }
@@ -235,11 +236,11 @@ namespace FenveDex.Web.Controllers
             }
 
             // User and Private stream types never use this anonymous path.
-            if (project.StreamType == StreamType.User)
+            if (project.StreamType == StreamType.UserAccounts)
             {
                 return Redirect($"/play/{projectKey}");
             }
-            else if (project.StreamType == StreamType.Private)
+            else if (project.StreamType == StreamType.UserAccountsWithIndividualStreams)
             {
                 return Redirect($"/login");
             }
@@ -255,7 +256,7 @@ namespace FenveDex.Web.Controllers
             // Archived or Open, or nicknames are not Required. Projects with nickname-required
             // chat skip this branch, and their password is checked on the choose-nickname form
             // instead.
-            if (!String.IsNullOrWhiteSpace(model.Project.AnonymousPassword) && ((model.Project.ChatSetting != ChatSetting.Archived && model.Project.ChatSetting != ChatSetting.Open) || model.Project.NickNameSetting != NickNameSetting.Required))
+            if (!String.IsNullOrWhiteSpace(model.Project.AnonymousPassword) && ((model.Project.ChatSetting != ChatSetting.PrivateChat && model.Project.ChatSetting != ChatSetting.GroupChat) || model.Project.NickNameSetting != NickNameSetting.Default))
             {
                 var savedPasswordHash = Request.Cookies[$"projectAccess-{model.Project.Key}"];
                 var correctPassword = false;
@@ -288,7 +289,7 @@ namespace FenveDex.Web.Controllers
             }
 
             // if project has nicknames, and a nickname has been chosen, get user details and question history
-            if (model.Project.ChatSetting == ChatSetting.Archived || model.Project.ChatSetting == ChatSetting.Open)
+            if (model.Project.ChatSetting == ChatSetting.PrivateChat || model.Project.ChatSetting == ChatSetting.GroupChat)
             {
                 var tempUserId = Request.Cookies[$"tempUserId-{model.Project.Key}"];
                 if (!string.IsNullOrEmpty(tempUserId))
@@ -304,7 +305,7 @@ namespace FenveDex.Web.Controllers
                     // simply not matched.
                     model.Replies = await db.Questions.Include(q => q.User).Where(q => questionIds.Contains(q.ResponseToId.Value)).ToListAsync();
                 }
-                else if(model.Project.NickNameSetting == NickNameSetting.Required)
+                else if(model.Project.NickNameSetting == NickNameSetting.Default)
                 {
                     // if at this point there isnt a selected user and the nickname setting requires one, redirect to the 
                     // page to choose a nickname
@@ -396,7 +397,7 @@ namespace FenveDex.Web.Controllers
             var project = await db.Projects.FirstAsync(p => p.Key == projectKey && !p.IsArchived);
             // Names are checked before trimming, so a name made only of spaces is rejected here.
             // Any other name is trimmed afterwards.
-            if (project.NickNameSetting != NickNameSetting.None && string.IsNullOrWhiteSpace(model.Name))
+            if (project.NickNameSetting != NickNameSetting.HiddenNick && string.IsNullOrWhiteSpace(model.Name))
             {
                 return BadRequest(new { Error = "Please add a nickname" });
             }
@@ -404,7 +405,7 @@ namespace FenveDex.Web.Controllers
 
             var ipAddress = Request.HttpContext.Connection.RemoteIpAddress.ToString();
             ProjectUser user = null;
-            if (project.ChatSetting == ChatSetting.Open && !(project.NickNameSetting == NickNameSetting.None))
+            if (project.ChatSetting == ChatSetting.GroupChat && !(project.NickNameSetting == NickNameSetting.HiddenNick))
             {
                 // If the nickname is already taken in this project, it can be reused only from the
                 // same IP address, and the existing user is returned. Otherwise the request fails.
@@ -428,7 +429,7 @@ namespace FenveDex.Web.Controllers
                     IsTemporaryUser = true
                     
                 };
-                if(project.NickNameSetting == NickNameSetting.None)
+                if(project.NickNameSetting == NickNameSetting.HiddenNick)
                 {
                     // Reads user.Key before the row is saved. A generated name like this depends
                     // on ProjectUser setting Key when it is constructed.
@@ -442,7 +443,7 @@ namespace FenveDex.Web.Controllers
             {
                 MaxAge = new TimeSpan(0, Env.Settings.TempProjectUserCookieLengthHours, 0, 0)
             });
-            if (project.ChatSetting == ChatSetting.Open)
+            if (project.ChatSetting == ChatSetting.GroupChat)
             {
                 var chats = await GetLatestChat(project.ProjectId);
 
@@ -507,7 +508,7 @@ namespace FenveDex.Web.Controllers
             {
                 ModelState.AddModelError(nameof(model.Password), Strings.Get(project.ProjectId, "Error_Login", HttpContext.Session.GetString("language")));
             }
-            if (project.ChatSetting == ChatSetting.Open)
+            if (project.ChatSetting == ChatSetting.GroupChat)
             {
                 if (db.ProjectUsers.Any(u => u.FullName == model.Name && u.ProjectId == project.ProjectId))
                 {

@@ -4,6 +4,7 @@ using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.SignalR;
 using Microsoft.EntityFrameworkCore;
 using FenveDex.Core;
+using FenveDex.Core.Localization;
 using FenveDex.Web.Extensions;
 
 namespace FenveDex.Web.Hubs
@@ -43,7 +44,7 @@ namespace FenveDex.Web.Hubs
             {
                 return SendError(ContentString.Chat_Error_Chat_Closed);
             }
-            if (project.ChatSetting != ChatSetting.Moderator && project.ChatSetting != ChatSetting.Everyone)
+            if (project.ChatSetting != ChatSetting.PrivateChat && project.ChatSetting != ChatSetting.GroupChat)
             {
                 return SendError(project.GetString(nameof(ContentString.Chat_Error_Chat_Closed), "English"));
             }
@@ -63,7 +64,7 @@ namespace FenveDex.Web.Hubs
                     moderatorGroup + projectKey
                 );              
             }
-            else if (project.ChatSetting == ChatSetting.Everyone)
+            else if (project.ChatSetting == ChatSetting.GroupChat)
             {
                 await Groups.AddToGroupAsync(
                     Context.ConnectionId,
@@ -72,7 +73,7 @@ namespace FenveDex.Web.Hubs
 
                 await Clients.Group(moderatorGroup + projectKey).UserJoined(user.Key, user.FullName);
             }
-            else if (project.ChatSetting == ChatSetting.Moderator)
+            else if (project.ChatSetting == ChatSetting.PrivateChat)
             {
                 await Groups.AddToGroupAsync(
                     Context.ConnectionId,
@@ -121,7 +122,7 @@ namespace FenveDex.Web.Hubs
                 );
                 var isModerator = originalMessage != null
                       && await CheckModAccess(rootProjectId);
-                if (isModerator && project.ChatSetting == ChatSetting.Moderator)
+                if (isModerator && project.ChatSetting == ChatSetting.PrivateChat)
                 {
                     canRespond = true;
                 } 
@@ -155,7 +156,7 @@ namespace FenveDex.Web.Hubs
                     Added = question.Added
                 };
                 await Clients.Group(moderatorGroup + projectKey).MessageReceived(message);
-                if (!question.IsHidden && project.ChatSetting == ChatSetting.Everyone)
+                if (!question.IsHidden && project.ChatSetting == ChatSetting.GroupChat)
                 {
                     await Clients.Group(chatGroup + projectKey).MessageReceived(message);
                 }
@@ -199,7 +200,7 @@ namespace FenveDex.Web.Hubs
             }
 
             await Clients.Group(moderatorGroup + projectKey).RemoveMessages(ids.ToArray());
-            if (question.Project.ChatSetting == ChatSetting.Everyone)
+            if (question.Project.ChatSetting == ChatSetting.GroupChat)
             {
                 await Clients.Group(chatGroup + projectKey).RemoveMessages(ids.ToArray());
             }         
@@ -287,7 +288,7 @@ namespace FenveDex.Web.Hubs
             int[] ids = messages.Select(m => m.QuestionId).ToArray();
             await Clients.Group(moderatorGroup + projectKey).RemoveMessages(ids);
             await Clients.Group(moderatorGroup + projectKey).UserMuted(userKey);
-            if (project.ChatSetting == ChatSetting.Everyone) {
+            if (project.ChatSetting == ChatSetting.GroupChat) {
                 await Clients.Group(chatGroup + projectKey).RemoveMessages(ids);
             }
 

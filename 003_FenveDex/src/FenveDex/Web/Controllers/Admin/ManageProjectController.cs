@@ -17,6 +17,7 @@ using System.Text.Json;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.SignalR;
 using FenveDex.Core.Services;
+using Utility = FenveDex.Core.Utility;
 using System.ComponentModel.DataAnnotations;
 using FenveDex.Core.Models;
 using CsvHelper;
@@ -175,7 +176,7 @@ namespace FenveDex.Web.Controllers.Admin
                 project.DomainId = newDomainId;                
             }
 
-            if (!project.IsDynamicEvent && project.UserLockType == UserLockType.AutoLogout)
+            if (!project.IsDynamicEvent && project.UserLockType == UserLockType.DynamicEventAutoLogout)
             {
                 ModelState.AddModelError("UserLockType", "Cannot use auto-logout unless Dynamic event is enabled");
             }
@@ -631,7 +632,7 @@ namespace FenveDex.Web.Controllers.Admin
 
         private void SetQRCode(ProjectUser user)
         {
-            if (user.Project.StreamType == StreamType.GrooupVideo)
+            if (user.Project.StreamType == StreamType.UserAccountsWithIndividualStreams)
             {
                 QRCodeGenerator qrGenerator = new QRCodeGenerator();
                 QRCodeData qrCodeData = qrGenerator.CreateQrCode(user.FullName + " " + user.Key, QRCodeGenerator.ECCLevel.Q, true, true);
@@ -997,7 +998,7 @@ namespace FenveDex.Web.Controllers.Admin
         {
 
             var project = await db.Projects.Include(p => p.Users).FirstAsync(p => p.ProjectId == projectId);
-            if (project.StreamType != StreamType.GrooupVideo)
+            if (project.StreamType != StreamType.UserAccountsWithIndividualStreams)
             {
                 return;
             }

@@ -1,0 +1,9 @@
+using FenveDex.Core.Models;
+
+namespace FenveDex.Web.Hubs
+{
+    public interface IDynamicEventHubClient
+    {
+        Task EventUpdate(DynamicEvent dynamicEvent);
+    }
+}
