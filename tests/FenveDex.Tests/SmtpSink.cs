@@ -75,15 +75,15 @@ public sealed class SmtpSink : IDisposable
     private static string Decode(string raw)
     {
         var text = new StringBuilder(raw);
-        foreach (var part in raw.Split("\r\n\r\n"))
+        foreach (var part in System.Text.RegularExpressions.Regex.Split(raw, "\r?\n\r?\n"))
         {
-            var compact = part.Replace("\r\n", "");
+            var compact = part.Replace("\r", "").Replace("\n", "");
             if (compact.Length > 16 && compact.All(c => char.IsLetterOrDigit(c) || c == '+' || c == '/' || c == '='))
             {
                 try { text.AppendLine(Encoding.UTF8.GetString(Convert.FromBase64String(compact))); } catch { }
             }
         }
-        text.AppendLine(System.Text.RegularExpressions.Regex.Replace(raw.Replace("=\r\n", ""), "=([0-9A-F]{2})", m => ((char)Convert.ToInt32(m.Groups[1].Value, 16)).ToString()));
+        text.AppendLine(System.Text.RegularExpressions.Regex.Replace(System.Text.RegularExpressions.Regex.Replace(raw, "=\r?\n", ""), "=([0-9A-F]{2})", m => ((char)Convert.ToInt32(m.Groups[1].Value, 16)).ToString()));
         return text.ToString();
     }
 
