@@ -52,7 +52,44 @@ namespace FenveDex.Core.Services
         {
             ProjectMetric metrics = await GetMetrics(projectId);
 
-            return new byte[0];
+            byte[] csvBytes = null;
+
+            using (var memoryStream = new MemoryStream())
+            using (var streamWriter = new StreamWriter(memoryStream))
+            using (var csvWriter = new CsvWriter(streamWriter, CultureInfo.CurrentCulture))
+            {
+                csvWriter.WriteRecords(new[]
+                {
+                    new
+                    {
+                        metrics.Views,
+                        metrics.UniqueViews,
+                        metrics.NicknameRegistrations,
+                        metrics.NicknameRegistrationsPercentage,
+                        metrics.AskedAQuestion,
+                        metrics.AskedAQuestionPercentage,
+                        metrics.TotalQuestions,
+                        metrics.TotalQuestionsPercentage
+                    }
+                });
+                csvWriter.NextRecord();
+                csvWriter.WriteField("QuestionTime");
+                csvWriter.WriteField("Questions");
+                csvWriter.NextRecord();
+                foreach (var entry in metrics.QuestionTimeLine)
+                {
+                    csvWriter.WriteField(entry.Key);
+                    csvWriter.WriteField(entry.Value);
+                    csvWriter.NextRecord();
+                }
+                streamWriter.Flush();
+
+                memoryStream.Position = 0;
+
+                csvBytes = memoryStream.ToArray();
+            }
+
+            return csvBytes;
         }
 
         public byte[] TimeWatchedReport(int projectId)

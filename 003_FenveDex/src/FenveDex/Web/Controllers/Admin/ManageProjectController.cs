@@ -374,7 +374,7 @@ namespace FenveDex.Web.Controllers.Admin
 
             if (!ModelState.IsValid)
             {
-                return View("AddInfoSection", infoSection);
+                return View("InfoSectionAddEdit", infoSection);
             }
 
             await db.ProjectInfoSections.AddAsync(infoSection);
@@ -471,7 +471,7 @@ namespace FenveDex.Web.Controllers.Admin
             infoSection.ArtistProfileId = artistProfileId;
             if (!ModelState.IsValid)
             {
-                return View("AddInfoSection", infoSection);
+                return View("InfoSectionAddEdit", infoSection);
             }
 
             await db.ArtistProfileInfoSection.AddAsync(infoSection);
