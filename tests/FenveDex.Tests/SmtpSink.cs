@@ -77,7 +77,7 @@ public sealed class SmtpSink : IDisposable
         var text = new StringBuilder(raw);
         foreach (var part in System.Text.RegularExpressions.Regex.Split(raw, "\r?\n\r?\n"))
         {
-            var compact = part.Replace("\r", "").Replace("\n", "");
+            var compact = string.Concat(part.Split('\n').Select(l => l.TrimEnd('\r')).TakeWhile(l => !l.StartsWith("--")));
             if (compact.Length > 16 && compact.All(c => char.IsLetterOrDigit(c) || c == '+' || c == '/' || c == '='))
             {
                 try { text.AppendLine(Encoding.UTF8.GetString(Convert.FromBase64String(compact))); } catch { }
