@@ -1,6 +1,7 @@
 #!/usr/bin/env bash
-# Starts the whole program: MariaDB, the SMTP sink, then the site on http://localhost:5001.
+# Starts the whole program: MariaDB, the SMTP sink, s3rver, the EventBrite stand-in, then the site
+# on http://localhost:5001.
 set -euo pipefail
 cd "$(dirname "$0")"
-bash scripts/services.sh install mariadb smtp
-cd 003_FenveDex/src && exec dotnet run
+bash scripts/services.sh install mariadb smtp s3 eventbrite
+cd 003_FenveDex/src && exec dotnet run -- --S3:ServiceUrl=http://127.0.0.1:4568 --S3:AccessKey=S3RVER --S3:SecretKey=S3RVER --EventBrite:ApiUrl=http://127.0.0.1:5002

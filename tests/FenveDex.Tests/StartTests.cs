@@ -83,8 +83,10 @@ public class StartTests
         var before = Count();
         var admins = site.Db().Users.Count(u => u.UserName == Site.AdminEmail);
         var second = site.Start("http://127.0.0.1:" + Site.FreePort());
+        // Hangfire keeps its storage and logging in statics: the stopped host is left undisposed
+        // and the storage handed back to the first host.
         await second.StopAsync();
-        second.Dispose();
+        Hangfire.JobStorage.Current = site.Host.Services.GetRequiredService<Hangfire.JobStorage>();
         Assert.Equal(before, Count());
         Assert.Equal(40201, before);
         Assert.Equal(1, admins);

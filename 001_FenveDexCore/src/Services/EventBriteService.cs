@@ -59,7 +59,8 @@ public class EventBriteService
     
     public async Task UpdateAttendeesByProject(Project project, EventBriteLog log, string? continuation = null)
     {
-        var url = "https://www.eventbriteapi.com/v3/events/" + project.EventBriteEventId + "/attendees/";
+        // EventBrite:ApiUrl gives another API base URL; unset means EventBrite's own.
+        var url = (Env.Config?["EventBrite:ApiUrl"] ?? "https://www.eventbriteapi.com") + "/v3/events/" + project.EventBriteEventId + "/attendees/";
         if (!string.IsNullOrEmpty(continuation))
         {
             url = url + "?continuation=" + continuation;
