@@ -108,6 +108,10 @@ public class AdminProjectTests
 
         await admin.Post($"/admin/project/{project.ProjectId}/languages/add", new() { ["addedLanguages"] = "German,French" });
         Assert.Contains("language=German", await site.Browser().Text("/stream/" + project.Key));
+        await admin.Http.PostAsJsonAsync($"/project/{project.ProjectId}/contents/add", new { name = "Watch_Stream_Will_Begin", language = "German", content = "Bald geht es los" });
+        var german = site.Browser();
+        Assert.Equal("/stream/" + project.Key, Browser.Location(await german.Get("/language?language=German&returnUrl=/stream/" + project.Key)));
+        Assert.Contains("Bald geht es los", await german.Text("/stream/" + project.Key));
         await admin.Post($"/admin/project/{project.ProjectId}/languages/add", new() { ["removedLanguages"] = "German" });
         var page = await site.Browser().Text("/stream/" + project.Key);
         Assert.DoesNotContain("language=German", page);
@@ -123,6 +127,10 @@ public class AdminProjectTests
         Assert.Contains("Name", await (await admin.Post(root + "/artist-profile/add", new() { ["Description"] = "no name" })).Content.ReadAsStringAsync());
         var added = await admin.Post(root + "/artist-profile/add", new() { ["Name"] = "The Band", ["Hashtags"] = "rock live" });
         var artist = Browser.Location(added);
+        foreach (var form in new[] { root + "/artist-profile/add", root + "/info-section/add", artist + "/info-section/add", artist })
+        {
+            Assert.Contains("<form method=\"post\"", await admin.Text(form));
+        }
         Assert.Contains("Profile updated", await (await admin.Post(artist, new() { ["Name"] = "The Band Renamed" })).Content.ReadAsStringAsync());
 
         Assert.Contains("OrderBy", await (await admin.Post(root + "/info-section/add", new() { ["Title"] = "Bad", ["OrderBy"] = "x" })).Content.ReadAsStringAsync());

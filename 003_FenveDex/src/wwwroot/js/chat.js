@@ -73,6 +73,8 @@
         }
         var result = await connection.invoke("SendMessage", projectKey, state.chatKey, responseToId || null, text);
         if (result && result.error) showError(result.error);
+        // A private question goes to the moderators only, so the asker's page shows it itself.
+        else if (result && result.questionId && !responseToId) render({ questionId: result.questionId, content: escapeText(text), fullName: "", userKey: state.userKey });
     }
 
     document.addEventListener("submit", function (e) {
