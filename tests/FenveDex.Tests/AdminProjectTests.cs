@@ -101,8 +101,10 @@ public class AdminProjectTests
         var saved = await admin.Http.PostAsJsonAsync($"/project/{project.ProjectId}/contents/add", new { name = "Watch_Stream_Will_Begin", language = "English", content = "Doors open soon" });
         Assert.True(JsonDocument.Parse(await saved.Content.ReadAsStringAsync()).RootElement.GetProperty("success").GetBoolean());
         Assert.Contains("Doors open soon", await site.Browser().Text("/stream/" + project.Key));
+        await admin.Http.PostAsJsonAsync($"/project/{project.ProjectId}/contents/add", new { name = "Login_Title", language = "English", content = "Members only" });
+        Assert.Contains("Members only", await site.Browser().Text("/login?returnUrl=%2Fstream%2F" + project.Key));
 
-        var contentId = Load(project.ProjectId).ProjectContents.Single().ProjectContentId;
+        var contentId = Load(project.ProjectId).ProjectContents.Single(c => c.Name == "Watch_Stream_Will_Begin").ProjectContentId;
         Assert.DoesNotContain("Doors open soon", await (await admin.Post($"/project/{project.ProjectId}/contents/{contentId}/remove", new())).Content.ReadAsStringAsync());
         Assert.Contains("Stream will begin when the timer ends", await site.Browser().Text("/stream/" + project.Key));
 
