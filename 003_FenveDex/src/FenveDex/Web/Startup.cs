@@ -24,7 +24,9 @@ namespace FenveDex.Web
             services.Configure<Settings>(config.GetSection("Settings"));
 
             var connectionString = config.GetConnectionString("zenvevik-fenvedex");
-            services.AddDbContext<Db>(options => options.UseMySql(connectionString, ServerVersion.AutoDetect(connectionString)));
+            // Detected once here: inside the options lambda it would connect for every new Db.
+            var serverVersion = ServerVersion.AutoDetect(connectionString);
+            services.AddDbContext<Db>(options => options.UseMySql(connectionString, serverVersion));
 
             services.AddIdentity<IdentityUser, IdentityRole>(options =>
                 {
