@@ -18,6 +18,27 @@
         if (document.querySelector(".group-chat") && !el.querySelector(".controls")) {
             el.insertAdjacentHTML("afterbegin", '<span class="controls"><i class="fas fa-volume-mute js-toggle-mute-user"></i> <span class="fas fa-times js-remove-question"></span></span>');
             addEraseControl(el.querySelector(".js-toggle-mute-user"));
+        } else if (document.getElementById("reply-box-template") && !e.detail.message.responseToId) {
+            // A live private question gets the controls, thread and reply box Moderator.cshtml renders.
+            var m = e.detail.message, questions = el.parentNode;
+            var thread = questions.querySelector('.user-thread[data-user-key="' + m.userKey + '"]');
+            if (!thread) {
+                questions.insertAdjacentHTML("afterbegin", '<div class="user-thread hide-questions"><div class="user-thread-title"><span></span><i class="fas fa-caret-square-up fa-rotate-180 user-thread-collapse float-right"></i></div>'
+                    + '<div class="user-thread-counts"><span class="question-count">0</span> <i class="far fa-comment-dots"></i> <span class="reply-count">0</span> <i class="fas fa-comment-dots"></i></div></div>');
+                thread = questions.firstElementChild;
+                thread.dataset.userKey = m.userKey;
+                thread.querySelector("span").textContent = m.fullName;
+            }
+            var count = thread.querySelector(".question-count");
+            count.textContent = parseInt(count.textContent, 10) + 1;
+            el.className = "message question";
+            el.querySelector(".replier").remove();
+            el.insertAdjacentHTML("afterbegin", '<span class="controls"><i class="fas fa-reply js-reply-click"></i> <i class="fas fa-times js-remove-question"></i></span>');
+            thread.querySelector(".user-thread-counts").after(el);
+            var box = document.getElementById("reply-box-template").content.firstElementChild.cloneNode(true);
+            box.dataset.questionId = m.questionId;
+            el.after(box);
+            questions.prepend(thread);
         }
     });
 
