@@ -2,7 +2,7 @@
 # Installs and starts the outside services the site uses on this machine.
 #   install  Debian's mariadb-server and python3-aiosmtpd
 #   mariadb  starts MariaDB with the fenvedex user and database
-#   smtp     starts the SMTP sink on 127.0.0.1:2525 (mail is printed to .run/smtp.log)
+#   smtp     starts the SMTP sink (stubs/smtp/sink.py) on 127.0.0.1:2525 (mail is printed to .run/smtp.log)
 #   s3       starts npm's s3rver (through stubs/s3rver/run.js) on 127.0.0.1:4568 with the uploader's bucket
 #   eventbrite  starts the EventBrite stand-in (stubs/eventbrite) on 127.0.0.1:5002
 set -euo pipefail
@@ -25,7 +25,7 @@ for job in "$@"; do
         CREATE USER IF NOT EXISTS 'fenvedex'@'127.0.0.1' IDENTIFIED BY 'fenvedex';
         GRANT ALL ON *.* TO 'fenvedex'@'localhost'; GRANT ALL ON *.* TO 'fenvedex'@'127.0.0.1'; FLUSH PRIVILEGES;" ;;
     smtp)
-      nohup /usr/bin/python3 -m aiosmtpd -n -l 127.0.0.1:2525 > .run/smtp.log 2>&1 & ;;
+      PYTHONPATH=stubs/smtp nohup /usr/bin/python3 -m aiosmtpd -n -l 127.0.0.1:2525 -c sink.Sink > .run/smtp.log 2>&1 & ;;
     s3)
       mkdir -p .run/s3
       NODE_PATH=.run/node_modules nohup node stubs/s3rver/run.js --directory .run/s3 --address 127.0.0.1 --port 4568 --bucket example-media-bucket > .run/s3.log 2>&1 & ;;

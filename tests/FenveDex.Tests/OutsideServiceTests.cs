@@ -72,6 +72,8 @@ public class OutsideServiceTests
         Assert.True(image.GetProperty("success").GetBoolean());
         Assert.Equal($"https://media-storage.example/silver-screen/media/{project.ProjectId}/poster.png", image.GetProperty("message").GetString());
         Assert.Equal("png bytes", await Stored($"silver-screen/media/{project.ProjectId}/poster.png"));
+        Assert.True((await Upload(admin, "/admin/upload/s3", "stage.jpeg", "jpeg bytes", project.ProjectId)).GetProperty("success").GetBoolean());
+        Assert.Equal("jpeg bytes", await Stored($"silver-screen/media/{project.ProjectId}/stage.jpeg"));
         Assert.Equal("File type not allowed", (await Upload(admin, "/admin/upload/s3", "poster.gif", "gif", project.ProjectId)).GetProperty("message").GetString());
 
         Assert.True((await Upload(admin, "/admin/upload/s3/css", "theme.css", "body{}", project.ProjectId)).GetProperty("success").GetBoolean());

@@ -77,7 +77,7 @@ namespace FenveDex.Web.Controllers.Admin
             {
                 return Json(new { success = false, message = "Access denied" });
             }
-            var permittedExtensions = new[] { ".png", ".jpg", "jpeg" };
+            var permittedExtensions = new[] { ".png", ".jpg", ".jpeg" };
             var fileName = Path.GetFileName(file.FileName);
             var ext = Path.GetExtension(fileName).ToLowerInvariant();
             if (string.IsNullOrEmpty(ext) || !permittedExtensions.Contains(ext))
