@@ -43,7 +43,7 @@ public class AdminProjectTests
         Assert.Single(Load(project.ProjectId).ArtistProfiles);
 
         var viewer = await site.User(copy);
-        Assert.Equal(HttpStatusCode.InternalServerError, (await admin.Get($"/admin/project/{copy.ProjectId}/delete")).StatusCode);
+        Assert.Equal(HttpStatusCode.InternalServerError, (await admin.Post($"/admin/project/{copy.ProjectId}/delete", new(), "/admin")).StatusCode);
         var ids = project.ProjectId + "," + copy.ProjectId;
         Assert.Contains("Copied project", await admin.Text($"/admin/project/{ids}/archive"));
         Assert.Equal("/admin", Browser.Location(await admin.Post($"/admin/project/{ids}/archive", new(), $"/admin/project/{ids}/archive")));
@@ -53,9 +53,11 @@ public class AdminProjectTests
         using (var db = site.Db()) Assert.False(db.Users.Any(u => u.Id == viewer.UserId));
         Assert.Contains("Copied project", await admin.Text("/admin?showArchived=true"));
 
-        await admin.Get($"/admin/project/{project.ProjectId}/restore");
+        Assert.Equal(HttpStatusCode.MethodNotAllowed, (await admin.Get($"/admin/project/{copy.ProjectId}/delete")).StatusCode);
+        Assert.NotNull(Load(copy.ProjectId));
+        await admin.Post($"/admin/project/{project.ProjectId}/restore", new(), "/admin?showArchived=true");
         Assert.False(Load(project.ProjectId).IsArchived);
-        Assert.Equal("/admin?showArchived=true", Browser.Location(await admin.Get($"/admin/project/{copy.ProjectId}/delete")));
+        Assert.Equal("/admin?showArchived=true", Browser.Location(await admin.Post($"/admin/project/{copy.ProjectId}/delete", new(), "/admin?showArchived=true")));
         Assert.Null(Load(copy.ProjectId));
     }
 
@@ -87,10 +89,21 @@ public class AdminProjectTests
         Assert.Equal(UserLockType.IPAddressLock, Load(project.ProjectId).UserLockType);
 
         var projectAdmin = await site.User(project);
-        await admin.Get($"/admin/project/{project.ProjectId}/users/{projectAdmin.ProjectUserId}/toggle-admin");
+        var userView = $"/admin/project/{project.ProjectId}/users/{projectAdmin.ProjectUserId}";
+        await admin.Post(userView + "/toggle-admin", new(), userView);
         var browser = await site.SignedIn(projectAdmin);
         Assert.Contains("Renamed", await browser.Text(edit));
         Assert.Equal("/admin/no-access", Browser.Location(await browser.Get("/admin/project/" + site.Project(StreamType.UserAccounts).ProjectId)));
+
+        // Another project's artist info sections are out of reach through this project's routes.
+        var other = new ArtistProfile { ProjectId = site.Project(StreamType.Anonymous).ProjectId, Name = "Other band", ArtistProfileInfoSections = new List<ArtistProfileInfoSection> { new() { Title = "Theirs" } } };
+        using (var db = site.Db()) { db.ArtistProfiles.Add(other); db.SaveChanges(); }
+        var foreign = $"{edit}/artist-profile/{other.ArtistProfileId}/info-section";
+        var section = other.ArtistProfileInfoSections.Single().ArtistProfileInfoSectionId;
+        await browser.Post(foreign + "/add", new() { ["Title"] = "Mine" });
+        await browser.Post($"{foreign}/{section}", new() { ["Title"] = "Changed" });
+        await browser.Get($"{foreign}/{section}/remove");
+        using (var db = site.Db()) Assert.Equal("Theirs", db.ArtistProfileInfoSection.Single(s => s.ArtistProfileId == other.ArtistProfileId).Title);
     }
 
     [Fact]
@@ -103,6 +116,8 @@ public class AdminProjectTests
         Assert.Contains("Doors open soon", await site.Browser().Text("/stream/" + project.Key));
         await admin.Http.PostAsJsonAsync($"/project/{project.ProjectId}/contents/add", new { name = "Login_Title", language = "English", content = "Members only" });
         Assert.Contains("Members only", await site.Browser().Text("/login?returnUrl=%2Fstream%2F" + project.Key));
+        Assert.Contains("Members only", await site.Browser().Text($"/login?returnUrl=%2Fadmin%2Fproject%2F{project.ProjectId}%3Ftab%3Dusers"));
+        Assert.Contains("<form", await site.Browser().Text("/login?returnUrl=%2Fadmin%2Fproject%2Fabc"));
 
         var contentId = Load(project.ProjectId).ProjectContents.Single(c => c.Name == "Watch_Stream_Will_Begin").ProjectContentId;
         Assert.DoesNotContain("Doors open soon", await (await admin.Post($"/project/{project.ProjectId}/contents/{contentId}/remove", new())).Content.ReadAsStringAsync());

@@ -45,13 +45,13 @@ public class AdminUserTests
         var bob = users[1];
         var view = $"{root}/{bob.ProjectUserId}";
         Assert.Contains("data:image/png;base64,", await admin.Text(view));
-        await admin.Post(view, new() { ["FullName"] = "Robert", ["Server"] = "1", ["GPU"] = "1" }, view);
+        await admin.Post(view, new() { ["FullName"] = "Robert", ["Server"] = "1", ["GPU"] = "1", ["UserId"] = users[0].UserId }, view);
         await admin.Get(view + "/toggle-moderator");
-        await admin.Get(view + "/toggle-admin");
+        await admin.Post(view + "/toggle-admin", new(), view);
         site.Update(db => db.ProjectUsers.Find(bob.ProjectUserId), u => { u.IPAddress = "10.0.0.9"; u.IPAddressLastSetOnLogin = DateTimeOffset.Now; });
         await admin.Get(view + "/clear-ip-lock");
         bob = Users(project)[1];
-        Assert.Equal(("Robert", true, true, null), (bob.FullName, bob.IsModerator, bob.IsAdmin, bob.IPAddress));
+        Assert.Equal(("Robert", true, true, null, users[1].UserId), (bob.FullName, bob.IsModerator, bob.IsAdmin, bob.IPAddress, bob.UserId));
 
         var usersCsv = await admin.Text($"/admin/project/{project.ProjectId}/users/download-csv");
         Assert.Contains("bob@example.com", usersCsv);

@@ -19,6 +19,8 @@ public class ViewerTests
     public async Task PlayShowsTheSharedStreamToItsViewers()
     {
         var project = site.Project(StreamType.UserAccounts, p => p.AnonymousStreamUrl = "http://stream.localhost/shared.m3u8");
+        var unseen = site.Project(StreamType.UserAccounts, p => p.AnonymousStreamUrl = "http://stream.localhost/unseen.m3u8");
+        Assert.Contains("http://stream.localhost/unseen.m3u8", await (await site.Admin()).Text("/play/" + unseen.Key));
         var viewer = await site.User(project);
         var browser = await site.SignedIn(viewer, "/play/" + project.Key);
         var page = await browser.Text("/play/" + project.Key);
@@ -88,6 +90,13 @@ public class ViewerTests
         Assert.Equal(JsonValueKind.Array, json.GetProperty("chat").ValueKind);
         var refused = await site.Browser().Http.PostAsJsonAsync("/pick-nickname/" + project.Key, new { name = "taken" });
         Assert.Equal(HttpStatusCode.BadRequest, refused.StatusCode);
+
+        site.Update(db => db.Projects.Find(project.ProjectId), p => p.AnonymousPassword = "secret");
+        var outsider = site.Browser();
+        Assert.Equal(HttpStatusCode.BadRequest, (await outsider.Http.PostAsJsonAsync("/pick-nickname/" + project.Key, new { name = "outsider" })).StatusCode);
+        Assert.Equal("/choose-nickname/" + project.Key, Browser.Location(await outsider.Get("/stream/" + project.Key)));
+        await outsider.Post("/enter/" + project.Key, new() { ["Password"] = "secret" });
+        Assert.Equal(HttpStatusCode.OK, (await outsider.Http.PostAsJsonAsync("/pick-nickname/" + project.Key, new { name = "outsider" })).StatusCode);
     }
 
     [Fact]

@@ -348,10 +348,8 @@ namespace FenveDex.Web
                         .ToListAsync();
                     Replies = res;
                 }
-                // Project is assigned only when a viewer row is found, so callers must check
-                // Project as well as User.
-                Project = project;
             }
+            Project = project;
         }
     }
 }

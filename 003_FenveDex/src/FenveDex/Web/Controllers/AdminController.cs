@@ -170,7 +170,8 @@ namespace FenveDex.Web.Controllers
         }
 
         [Route("project/{projectId}/restore")]
-        [HttpGet]
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public async Task<IActionResult> ProjectRestore(string projectId)
         {
             var split = projectId.Split(",");
@@ -184,7 +185,8 @@ namespace FenveDex.Web.Controllers
         }
 
         [Route("project/{projectId}/delete")]
-        [HttpGet]
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public async Task<IActionResult> ProjectDelete(string projectId)
         {
             var split = projectId.Split(",");
@@ -212,6 +214,8 @@ namespace FenveDex.Web.Controllers
         }
 
         [Route("project/{projectId}/users/{projectUserId}/toggle-admin")]
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public async Task<IActionResult> ToggleProjectAdmin(int projectId, int projectUserId)
         {
             var user = await db.ProjectUsers.Include(u => u.User)

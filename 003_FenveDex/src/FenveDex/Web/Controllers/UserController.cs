@@ -98,7 +98,7 @@ namespace FenveDex.Web.Controllers
             }
             // Viewers who are moderators and hold the moderator role go to their screening URL and
             // never reach the watch view.
-            if (model.User.IsModerator && User.IsInRole("moderator"))
+            if (model.User?.IsModerator == true && User.IsInRole("moderator"))
             {
                 return Redirect(model.User.ScreeningUrlNoRoot);
             }
@@ -106,7 +106,7 @@ namespace FenveDex.Web.Controllers
             {
                 model.Chat = await GetLatestChat(model.Project.ProjectId);
             }
-            await LogView(model.Project.Key, model.Project.ProjectId, model.User.Key);
+            await LogView(model.Project.Key, model.Project.ProjectId, model.User?.Key);
             if (preview)
             {
                 // Preview only changes the loaded entity in memory. Nothing saves it here apart
@@ -136,7 +136,7 @@ namespace FenveDex.Web.Controllers
             {
                 return await RedirectToLogin();
             }
-            if (model.User.IsModerator && User.IsInRole("moderator"))
+            if (model.User?.IsModerator == true && User.IsInRole("moderator"))
             {
                 return Redirect(model.User.ScreeningUrlNoRoot);
             }
@@ -395,6 +395,14 @@ namespace FenveDex.Web.Controllers
             // FirstAsync throws when the key is unknown or the project is archived, instead of
             // returning a result.
             var project = await db.Projects.FirstAsync(p => p.Key == projectKey && !p.IsArchived);
+            // A password-protected project takes its password here, as on the choose-nickname
+            // form, or the access cookie that the enter page sets.
+            var savedPasswordHash = Request.Cookies[$"projectAccess-{project.Key}"];
+            if (!string.IsNullOrWhiteSpace(project.AnonymousPassword) && project.AnonymousPassword != model.Password
+                && (string.IsNullOrWhiteSpace(savedPasswordHash) || !await userManager.CheckPasswordAsync(new IdentityUser() { PasswordHash = savedPasswordHash }, project.AnonymousPassword)))
+            {
+                return BadRequest(new { Error = Strings.Get(project.ProjectId, "Error_Login", HttpContext.Session.GetString("language")) });
+            }
             // Names are checked before trimming, so a name made only of spaces is rejected here.
             // Any other name is trimmed afterwards.
             if (project.NickNameSetting != NickNameSetting.HiddenNick && string.IsNullOrWhiteSpace(model.Name))
@@ -918,7 +926,7 @@ namespace FenveDex.Web.Controllers
                 return View("ResetPassword", model);
             }
 
-            var resetPassResult = await userManager.ResetPasswordAsync(user, Encoding.UTF8.GetString(WebEncoders.Base64UrlDecode(model.Code)), model.Password);
+            var resetPassResult = await userManager.ResetPasswordAsync(user, model.Code, model.Password);
 
             if (resetPassResult.Succeeded)
             {
@@ -1012,18 +1020,17 @@ namespace FenveDex.Web.Controllers
             }
             else if (TemplateMatchesPath(path, "/admin/project/{0}"))
             {
-                // Takes the text after "/admin/project/" up to the next slash as the id. int.Parse
-                // throws if that text is not a number, for example "/admin/project/abc".
+                // Takes the text after "/admin/project/" up to the next slash or query string as
+                // the id. Text that is not a number, for example "/admin/project/abc", gives none.
                 var str = path.Replace(string.Format("/admin/project/{0}", ""), "");
-                if (str.IndexOf("/") > 0)
+                if (str.IndexOfAny(new[] { '/', '?' }) > 0)
                 {
-                    str = str.Substring(0, str.IndexOf("/"));
+                    str = str.Substring(0, str.IndexOfAny(new[] { '/', '?' }));
                 }
-                if (!string.IsNullOrEmpty(str))
+                // parse out the int
+                if (int.TryParse(str, out int parsedId))
                 {
-                    // parse out the int
                     // track the key in project cache so it can be cleared
-                    int parsedId = int.Parse(str);
                     Project project = await db.Projects.FirstOrDefaultAsync(p => p.ProjectId == parsedId);
                     if (project != null)
                     {

@@ -51,6 +51,10 @@ namespace FenveDex.Web.Hubs
            
             var user = await GetUser(userChatKey, project);
 
+            if (user == null)
+            {
+                return SendError(project.GetString(nameof(ContentString.Chat_Error_Access_Denied), "English"));
+            }
             if (user.IsModerator)
             {
                 var canModerate = await CheckModAccess(rootProjectId);
@@ -171,10 +175,18 @@ namespace FenveDex.Web.Hubs
         public async Task<object?> SendRemoveMessage(string projectKey, string userChatKey, int questionId)
         {
             var project = await db.Projects.FirstOrDefaultAsync(p => p.Key == projectKey && !p.IsArchived);
+            if (project == null)
+            {
+                return SendError(ContentString.Chat_Error_Chat_Closed);
+            }
             var rootProjectId = project.ParentProjectId.HasValue ? project.ParentProjectId.Value : project.ProjectId;
-            var question = await db.Questions.Include(q => q.User).Include(q => q.Project).FirstAsync(
+            var question = await db.Questions.Include(q => q.User).Include(q => q.Project).FirstOrDefaultAsync(
                 o => o.Project.Key == projectKey && o.QuestionId == questionId
             );
+            if (question == null)
+            {
+                return SendError(project.GetString(nameof(ContentString.Chat_Error_Access_Denied), "English"));
+            }
 
             var eitherUser = true; //either moderator or question author
             if (question.User != null && question.User.ChatKey == userChatKey) { eitherUser = false;}
@@ -226,7 +238,10 @@ namespace FenveDex.Web.Hubs
                 return SendError(Strings.Get(project.ProjectId, nameof(ContentString.Chat_Error_Access_Denied), "English"));
             }
 
-            await MuteUserInner(projectKey, rootProjectId, userKey);
+            if (!await MuteUserInner(projectKey, rootProjectId, userKey))
+            {
+                return SendError(Strings.Get(project.ProjectId, nameof(ContentString.Chat_Error_Access_Denied), "English"));
+            }
             
             return SendSuccess();
         }
@@ -251,6 +266,10 @@ namespace FenveDex.Web.Hubs
             var user = await db.ProjectUsers.FirstOrDefaultAsync(
                 p => p.Key == userKey && p.Project.ProjectId == rootProjectId
             );
+            if (user == null)
+            {
+                return SendError(Strings.Get(project.ProjectId, nameof(ContentString.Chat_Error_Access_Denied), "English"));
+            }
             user.IsMuted = false;
             await db.SaveChangesAsync();
 
@@ -274,7 +293,10 @@ namespace FenveDex.Web.Hubs
                 return SendError(Strings.Get(project.ProjectId, nameof(ContentString.Chat_Error_Access_Denied), "English"));
             }
 
-            await MuteUserInner(projectKey, rootProjectId, userKey);
+            if (!await MuteUserInner(projectKey, rootProjectId, userKey))
+            {
+                return SendError(Strings.Get(project.ProjectId, nameof(ContentString.Chat_Error_Access_Denied), "English"));
+            }
 
             var messages = await db.Questions.Where(
                 q => q.Project.ProjectId == project.ProjectId && q.User.Key == userKey && !q.User.IsModerator
@@ -295,15 +317,20 @@ namespace FenveDex.Web.Hubs
             return SendSuccess();
         }
 
-        private async Task MuteUserInner(string projectKey, int rootProjectId, string userKey) 
+        private async Task<bool> MuteUserInner(string projectKey, int rootProjectId, string userKey) 
         {
             var user = await db.ProjectUsers.FirstOrDefaultAsync(
                 p => p.Key == userKey && p.Project.ProjectId == rootProjectId && !p.IsModerator
             );
+            if (user == null)
+            {
+                return false;
+            }
             user.IsMuted = true;
             await db.SaveChangesAsync();
 
             await Clients.Group(moderatorGroup + projectKey).UserMuted(userKey);
+            return true;
         }
 
         //Looks the user up in the root project, where the users are stored,

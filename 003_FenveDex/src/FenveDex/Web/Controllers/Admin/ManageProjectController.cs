@@ -154,6 +154,7 @@ namespace FenveDex.Web.Controllers.Admin
             .ThenInclude(a => a.ArtistProfileInfoSections)
             .Include(p => p.ProjectContents)
             .Include(p => p.ProjectInfoSections)
+            .Include(p => p.ChildProjects)
             .Include(p => p.OtherLanguages)
             .First(p => p.ProjectId == projectId);
 
@@ -312,7 +313,7 @@ namespace FenveDex.Web.Controllers.Admin
             }
             var profile = db.ArtistProfiles.Include(p => p.ArtistProfileInfoSections).First(a => a.ArtistProfileId == artistProfileId && a.ProjectId == projectId);
 
-            await TryUpdateModelAsync<ArtistProfile>(profile);
+            await TryUpdateModelAsync<ArtistProfile>(profile, "", a => a.Name, a => a.Description, a => a.WebsiteUrl, a => a.PictureUrl, a => a.Hashtags);
             if (!ModelState.IsValid)
             {
                 return View("ArtistProfileAddEdit", profile);
@@ -342,6 +343,8 @@ namespace FenveDex.Web.Controllers.Admin
             db.ArtistProfiles.Remove(profile);
 
             await db.SaveChangesAsync();
+            var project = db.Projects.First(p => p.ProjectId == projectId);
+            projectCache.Reset(project.Key);
 
             return Redirect($"/admin/project/{projectId}#settings-tab");
         }
@@ -412,7 +415,7 @@ namespace FenveDex.Web.Controllers.Admin
             }
             SetInfoSectionCancelLink(projectId);
             var infosection = await db.ProjectInfoSections.FirstAsync(a => a.ProjectInfoSectionId == projectInfoSectionId && a.ProjectId == projectId);
-            await TryUpdateModelAsync<ProjectInfoSection>(infosection);
+            await TryUpdateModelAsync<ProjectInfoSection>(infosection, "", s => s.Title, s => s.Content, s => s.HasSpacer, s => s.OrderBy, s => s.MobileState);
             if (!ModelState.IsValid)
             {
                 return View("InfoSectionAddEdit", infosection);
@@ -462,7 +465,7 @@ namespace FenveDex.Web.Controllers.Admin
         [HttpPost("project/{projectId}/artist-profile/{artistProfileId}/info-section/add")]
         public async Task<IActionResult> AddArtistInfoSectionPost(int projectId, int artistProfileId, ArtistProfileInfoSection infoSection)
         {
-            if (!HasAccess(projectId))
+            if (!HasAccess(projectId) || !db.ArtistProfiles.Any(a => a.ArtistProfileId == artistProfileId && a.ProjectId == projectId))
             {
                 return Redirect("/admin/no-access");
             }
@@ -492,7 +495,7 @@ namespace FenveDex.Web.Controllers.Admin
                 return Redirect("/admin/no-access");
             }
             SetArtistInfoSectionCancelLink(projectId, artistProfileId);
-            var section = await db.ArtistProfileInfoSection.FirstAsync(a => a.ArtistProfileInfoSectionId == infoSectionId && a.ArtistProfileId == artistProfileId);
+            var section = await db.ArtistProfileInfoSection.FirstAsync(a => a.ArtistProfileInfoSectionId == infoSectionId && a.ArtistProfileId == artistProfileId && a.ArtistProfile.ProjectId == projectId);
             return View("InfoSectionAddEdit", section);
         }
 
@@ -504,9 +507,9 @@ namespace FenveDex.Web.Controllers.Admin
                 return Redirect("/admin/no-access");
             }
             SetArtistInfoSectionCancelLink(projectId, artistProfileId);
-            var infosection = await db.ArtistProfileInfoSection.FirstAsync(a => a.ArtistProfileInfoSectionId == infoSectionId && a.ArtistProfileId == artistProfileId);
+            var infosection = await db.ArtistProfileInfoSection.FirstAsync(a => a.ArtistProfileInfoSectionId == infoSectionId && a.ArtistProfileId == artistProfileId && a.ArtistProfile.ProjectId == projectId);
 
-            await TryUpdateModelAsync<ArtistProfileInfoSection>(infosection);
+            await TryUpdateModelAsync<ArtistProfileInfoSection>(infosection, "", s => s.Title, s => s.Content, s => s.HasSpacer, s => s.OrderBy, s => s.MobileState);
             if (!ModelState.IsValid)
             {
                 return View("InfoSectionAddEdit", infosection);
@@ -530,7 +533,7 @@ namespace FenveDex.Web.Controllers.Admin
             {
                 return Redirect("/admin/no-access");
             }
-            var section = await db.ArtistProfileInfoSection.FirstAsync(a => a.ArtistProfileInfoSectionId == infoSectionId && a.ArtistProfileId == artistProfileId);
+            var section = await db.ArtistProfileInfoSection.FirstAsync(a => a.ArtistProfileInfoSectionId == infoSectionId && a.ArtistProfileId == artistProfileId && a.ArtistProfile.ProjectId == projectId);
             db.ArtistProfileInfoSection.Remove(section);
             await db.SaveChangesAsync();
             var project = db.Projects.First(p => p.ProjectId == projectId);
@@ -615,7 +618,7 @@ namespace FenveDex.Web.Controllers.Admin
             }
             var user = db.ProjectUsers.Include(u => u.Project).First(u => u.ProjectUserId == projectUserId && u.ProjectId == projectId);
 
-            await TryUpdateModelAsync<ProjectUser>(user);
+            await TryUpdateModelAsync<ProjectUser>(user, "", u => u.FullName, u => u.Email, u => u.EmailGreeting, u => u.Server, u => u.GPU);
             SetQRCode(user);
             if (!ModelState.IsValid)
             {
