@@ -467,7 +467,7 @@ public class Settings
         { "W. Australia Standard Time", "(UTC+08:00)\tPerth\tW. Australia Standard Time" },
         { "Taipei Standard Time", "(UTC+08:00)\tTaipei\tTaipei Standard Time" },
         { "Ulaanbaatar Standard Time", "(UTC+08:00)\tUlaanbaatar\tUlaanbaatar Standard Time" },
-        { "Aus Central W. Standard Time", "(UTC+08:45) Eucla\tAus Central W. Standard Time" },
+        { "Aus Central W. Standard Time", "(UTC+08:45)\tEucla\tAus Central W. Standard Time" },
         { "Transbaikal Standard Time", "(UTC+09:00)\tChita\tTransbaikal Standard Time" },
         { "Tokyo Standard Time", "(UTC+09:00)\tOsaka, Sapporo, Tokyo\tTokyo Standard Time" },
         { "North Korea Standard Time", "(UTC+09:00)\tPyongyang\tNorth Korea Standard Time" },

@@ -29,8 +29,8 @@ namespace FenveDex.Core
 
                     var options = new DbContextOptionsBuilder<Db>().UseMySql(cs, ServerVersion.AutoDetect(cs)).Options;
 
-                    // Short-lived context used only for this load and not disposed here.
-                    var db = new Db(options);
+                    // Short-lived context used only for this load and disposed after it.
+                    using var db = new Db(options);
 
                     projectContents = db.ProjectContents.ToList();
                 }

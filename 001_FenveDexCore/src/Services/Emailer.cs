@@ -95,7 +95,7 @@ public class Emailer
         // The calendar text uses CRLF line breaks between properties, and the UID is the project
         // key with a fixed host suffix, so every invite for the same project carries the same UID.
         // DTSTART and DTEND assume StartDateUTC and EndDateUTC are set.
-        var calInt = $"BEGIN:VCALENDAR\r\nVERSION:2.0\r\nPRODID:-//hacksw/handcal//NONSGML v1.0//EN\r\nBEGIN:VEVENT\r\nUID: {project.Key}@streamhost.example\r\nDTSTAMP:{DateTime.Now.ToString("yyyyMMdd\\THHmmss\\Z")}\r\nDTSTART:{project.StartDateUTC!.Value.ToString("yyyyMMdd\\THHmmss\\Z")}\r\nDTEND:{project.EndDateUTC!.Value.ToString("yyyyMMdd\\THHmmss\\Z")}\r\nORGANIZER{organiser}\r\nURL;VALUE=URI:{watchUrl}\r\nSUMMARY:{project.Name}\r\nEND:VEVENT\r\nEND:VCALENDAR";
+        var calInt = $"BEGIN:VCALENDAR\r\nVERSION:2.0\r\nPRODID:-//hacksw/handcal//NONSGML v1.0//EN\r\nBEGIN:VEVENT\r\nUID: {project.Key}@streamhost.example\r\nDTSTAMP:{DateTime.UtcNow.ToString("yyyyMMdd\\THHmmss\\Z")}\r\nDTSTART:{project.StartDateUTC!.Value.ToString("yyyyMMdd\\THHmmss\\Z")}\r\nDTEND:{project.EndDateUTC!.Value.ToString("yyyyMMdd\\THHmmss\\Z")}\r\nORGANIZER{organiser}\r\nURL;VALUE=URI:{watchUrl}\r\nSUMMARY:{project.Name}\r\nEND:VEVENT\r\nEND:VCALENDAR";
         return calInt;
     }
 }

@@ -114,6 +114,11 @@ public class EventBriteService
             }
             catch (Exception ex)
             {
+                // The attendee that failed to save is let go, so the saves after it can go ahead.
+                foreach (var failed in db.ChangeTracker.Entries<ProjectAttendee>().Where(e => e.State == EntityState.Added).ToList())
+                {
+                    failed.State = EntityState.Detached;
+                }
                 var errorMsg = "Eventbrite attendee error: " + ex.Message;
                 logger.LogError(ex, errorMsg);
                 log.Errors = log.Errors + 1;
@@ -145,7 +150,7 @@ public class EventBriteService
             EventId = jsonAttendee.EventId,
             Name = jsonAttendee.Profile?.Name,
             Email = jsonAttendee.Profile?.Email,
-            EmailUpperCase = jsonAttendee.Profile?.Email.ToUpper(),
+            EmailUpperCase = jsonAttendee.Profile?.Email?.ToUpper(),
             OrderId = jsonAttendee.OrderId,
             Created = jsonAttendee.Created,
             Changed = jsonAttendee.Changed,

@@ -22,7 +22,7 @@ namespace FenveDex.Core.Services
             // S3:ServiceUrl points the uploader at an S3-compatible server (path-style), with that
             // server's S3:AccessKey and S3:SecretKey; unset means AWS.
             var serviceUrl = Env.Config?["S3:ServiceUrl"];
-            s3Client = string.IsNullOrEmpty(serviceUrl)
+            s3Client ??= string.IsNullOrEmpty(serviceUrl)
                 ? new AmazonS3Client("YOUR_AWS_ACCESS_KEY_ID", "YOUR_AWS_SECRET_ACCESS_KEY", bucketRegion)
                 : new AmazonS3Client(Env.Config["S3:AccessKey"], Env.Config["S3:SecretKey"], new AmazonS3Config { ServiceURL = serviceUrl, ForcePathStyle = true });
             if(bucketName == null)
@@ -42,7 +42,7 @@ namespace FenveDex.Core.Services
                     CannedACL = S3CannedACL.PublicRead
                 };
 
-                var fileTransferUtility = new TransferUtility(s3Client);
+                using var fileTransferUtility = new TransferUtility(s3Client);
                 await fileTransferUtility.UploadAsync(uploadRequest);
 
             }

@@ -110,7 +110,7 @@ namespace FenveDex.Core.Services
 
             return new SendEmailResult()
             {
-                EmailsSent = newPasswords.Count(),
+                EmailsSent = newPasswords.Count() - errors.Count,
                 Errors = errors
             };
         }
@@ -148,7 +148,7 @@ namespace FenveDex.Core.Services
 
             return new SendEmailResult()
             {
-                EmailsSent = users.Count(),
+                EmailsSent = users.Count() - errors.Count,
                 Errors = errors
             };
         }
@@ -220,8 +220,11 @@ namespace FenveDex.Core.Services
                     EmailGreeting = user.EmailGreeting
                 });
 
-                // Update the ProjectUser
-                user.SuppliedPassword = password;
+                // Update the ProjectUser; an admin's password is not changed, so neither is the one kept for them
+                if (password != "is-admin-not-changed")
+                {
+                    user.SuppliedPassword = password;
+                }
                 user.PasswordSet = DateTimeOffset.Now;
                 db.SaveChanges();
             }
