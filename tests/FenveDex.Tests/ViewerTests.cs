@@ -52,6 +52,7 @@ public class ViewerTests
 
         var other = await site.SignedIn(await site.User(project));
         Assert.EndsWith("/watch/" + viewer.Key, Browser.Location(await other.Get("/watch/" + viewer.Key)));
+        Assert.EndsWith("/watch/000000000000", Browser.Location(await browser.Get("/watch/000000000000")));
     }
 
     [Fact]

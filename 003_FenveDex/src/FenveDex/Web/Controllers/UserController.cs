@@ -124,9 +124,8 @@ namespace FenveDex.Web.Controllers
         {
             WatchModel model = new WatchModel();
             await model.LoadFromWatch(db, userKey);
-            // model.Project is dereferenced before model.User is checked, so an unknown userKey
-            // must still give a loaded Project or this line throws.
-            if (Domain.DomainId != model.Project.DomainId)
+            // An unknown userKey gives no Project, and is sent on to the user check below.
+            if (model.Project != null && Domain.DomainId != model.Project.DomainId)
             {
                 return Redirect(string.Format("https://{0}{1}", model.Project.Domain.DomainName, Request.Path));
             }
@@ -136,7 +135,7 @@ namespace FenveDex.Web.Controllers
             {
                 return await RedirectToLogin();
             }
-            if (model.User?.IsModerator == true && User.IsInRole("moderator"))
+            if (model.User.IsModerator && User.IsInRole("moderator"))
             {
                 return Redirect(model.User.ScreeningUrlNoRoot);
             }
