@@ -33,7 +33,7 @@ namespace FenveDex.Core
         /// </summary>
         public string[] SplitContent(string language = "English") {
 
-            var left = "";
+            var result = "";
 
             // Any parse failure, or content that is not an array of such objects, treats Content
             // as plain text.
@@ -45,17 +45,17 @@ namespace FenveDex.Core
                 {
                     if (node![i]!["language"]!.ToString() == language)
                     {
-                        left = node![i]!["content"]!.ToString();
+                        result = node![i]!["content"]!.ToString();
                     }
                 }                
             }
             catch (Exception)
             {
-                left = Content;
+                result = Content;
             }
 
             // Example: "a" + newline + "b" gives ["a", "b"].
-            return left != null && !String.IsNullOrWhiteSpace(left) ? left.Split(Environment.NewLine) : new string[0];
+            return result != null && !String.IsNullOrWhiteSpace(result) ? result.Split(Environment.NewLine) : new string[0];
            
         }
 

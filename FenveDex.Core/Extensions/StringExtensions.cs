@@ -17,7 +17,6 @@ public static class StringExtensions
         var tokenGenerator = new FastlyTokenGenerator(config);  
        
 
-        var tokenUrl = tokenGenerator.GetUrl();  
-        return tokenUrl;
+        return tokenGenerator.GetUrl();
     }
 }

@@ -27,8 +27,7 @@ public class Emailer
     public async Task SendResetEmail(ResetPasswordModel model)
     {
         var message = await viewRenderer.RenderToString("Email/ResetPassword", model);
-        var from = FromAddress;
-        var msg = new MailMessage(from, model.EmailAddress, "Password Reset", message) { IsBodyHtml = true };
+        var msg = new MailMessage(FromAddress, model.EmailAddress, "Password Reset", message) { IsBodyHtml = true };
         smtpClient.Send(msg);
     }
 
@@ -55,19 +54,18 @@ public class Emailer
         };
 
         var text = await viewRenderer.RenderToString("Email/SendInvite", model);
-        var fromAddress = FromAddress;
         // A non-empty testEmail replaces the recipient while the rendered content still belongs to
         // the real user, so a test send shows exactly what that user would get.
-        var msg = new MailMessage(fromAddress, string.IsNullOrEmpty(testEmail) ? user.Email : testEmail, model.Title ?? "", text) { IsBodyHtml = true };
+        var msg = new MailMessage(FromAddress, string.IsNullOrEmpty(testEmail) ? user.Email : testEmail, model.Title ?? "", text) { IsBodyHtml = true };
         // The .ics attachment is added only when both OpenDate and EventDuration have values;
         // otherwise the invite goes out without a calendar entry.
         if (project.OpenDate.HasValue)
         {
             if (project.EventDuration.HasValue)
             {
-                var calIntText = eventToICal(project, user.Url!, language);
-                var calInt = new MemoryStream(Encoding.UTF8.GetBytes(calIntText));
-                var attach = new Attachment(calInt, "event.ics");
+                var calendar = EventToICal(project, user.Url!, language);
+                var calendarStream = new MemoryStream(Encoding.UTF8.GetBytes(calendar));
+                var attach = new Attachment(calendarStream, "event.ics");
                 msg.Attachments.Add(attach);
             }
         }
@@ -84,18 +82,16 @@ public class Emailer
 
         // This blocks on the asynchronous render because the method itself is synchronous.
         var text = viewRenderer.RenderToString("Email/TestEmail", model).Result;
-        var fromAddress = FromAddress;
-        var msg = new MailMessage(fromAddress, email, model.Title, text) { IsBodyHtml = true };
+        var msg = new MailMessage(FromAddress, email, model.Title, text) { IsBodyHtml = true };
         smtpClient.Send(msg);
     }
     
-    public string eventToICal(Project project, string watchUrl, string language = "English")
+    public string EventToICal(Project project, string watchUrl, string language = "English")
     {
         var organiser = Strings.Get(project, "Email_Calendar_Organiser", language);
         // The calendar text uses CRLF line breaks between properties, and the UID is the project
         // key with a fixed host suffix, so every invite for the same project carries the same UID.
         // DTSTART and DTEND assume StartDateUTC and EndDateUTC are set.
-        var calInt = $"BEGIN:VCALENDAR\r\nVERSION:2.0\r\nPRODID:-//hacksw/handcal//NONSGML v1.0//EN\r\nBEGIN:VEVENT\r\nUID: {project.Key}@streamhost.example\r\nDTSTAMP:{DateTime.UtcNow.ToString("yyyyMMdd\\THHmmss\\Z")}\r\nDTSTART:{project.StartDateUTC!.Value.ToString("yyyyMMdd\\THHmmss\\Z")}\r\nDTEND:{project.EndDateUTC!.Value.ToString("yyyyMMdd\\THHmmss\\Z")}\r\nORGANIZER{organiser}\r\nURL;VALUE=URI:{watchUrl}\r\nSUMMARY:{project.Name}\r\nEND:VEVENT\r\nEND:VCALENDAR";
-        return calInt;
+        return $"BEGIN:VCALENDAR\r\nVERSION:2.0\r\nPRODID:-//hacksw/handcal//NONSGML v1.0//EN\r\nBEGIN:VEVENT\r\nUID: {project.Key}@streamhost.example\r\nDTSTAMP:{DateTime.UtcNow.ToString("yyyyMMdd\\THHmmss\\Z")}\r\nDTSTART:{project.StartDateUTC!.Value.ToString("yyyyMMdd\\THHmmss\\Z")}\r\nDTEND:{project.EndDateUTC!.Value.ToString("yyyyMMdd\\THHmmss\\Z")}\r\nORGANIZER{organiser}\r\nURL;VALUE=URI:{watchUrl}\r\nSUMMARY:{project.Name}\r\nEND:VEVENT\r\nEND:VCALENDAR";
     }
 }

@@ -68,7 +68,7 @@ namespace FenveDex.Core.Services
             await db.ProjectUsers.AddAsync(user);
             await db.SaveChangesAsync();
 
-            IdentityUser nextUser = new IdentityUser()
+            IdentityUser identityUser = new IdentityUser()
             {               
                 UserName = project.Key+"+"+user.Email,
                 Email = user.Email,
@@ -77,22 +77,22 @@ namespace FenveDex.Core.Services
                 SecurityStamp = Guid.NewGuid().ToString()
             };
 
-            IdentityResult resultIuser;
+            IdentityResult identityResult;
 
             if (!string.IsNullOrEmpty(model.Password))
             {
-                resultIuser = await this.userManager.CreateAsync(nextUser, model.Password);
+                identityResult = await this.userManager.CreateAsync(identityUser, model.Password);
                 user.PasswordSet = DateTimeOffset.Now;
                 user.SuppliedPassword = model.Password;
             }
             else
             {
-                resultIuser = await this.userManager.CreateAsync(nextUser);
+                identityResult = await this.userManager.CreateAsync(identityUser);
             }
                
-            if (!resultIuser.Succeeded)
+            if (!identityResult.Succeeded)
             {
-                foreach (IdentityError error in resultIuser.Errors)
+                foreach (IdentityError error in identityResult.Errors)
                 {
                     result.Error += error.Code + ": " + error.Description + Environment.NewLine;
                 }
@@ -102,8 +102,8 @@ namespace FenveDex.Core.Services
                 return result;
             }
 
-            user.User = nextUser;
-            user.UserId = nextUser.Id;
+            user.User = identityUser;
+            user.UserId = identityUser.Id;
 
             await db.SaveChangesAsync();
 

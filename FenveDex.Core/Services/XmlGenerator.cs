@@ -73,10 +73,10 @@ namespace FenveDex.Core.Services
                         {
                             this.AddUserXml(project, xmlSection1Template, xmlSection2Template, streamXml, user);
 
-                            PngByteQRCode qrCodeGenerator = new PngByteQRCode(new QRCodeGenerator().CreateQrCode(user.FullName + " " + user.Key, QRCodeGenerator.ECCLevel.Q, true, true));
-                            qrCodeGenerator.AddQRPngToZip("1080", project.QRPixels1080, zip, i, user, settings);
-                            qrCodeGenerator.AddQRPngToZip("720", project.QRPixels720, zip, i, user, settings);
-                            qrCodeGenerator.AddQRPngToZip("480", project.QRPixels480, zip, i, user, settings);
+                            PngByteQRCode qrCode = new PngByteQRCode(new QRCodeGenerator().CreateQrCode(user.FullName + " " + user.Key, QRCodeGenerator.ECCLevel.Q, true, true));
+                            qrCode.AddQRPngToZip("1080", project.QRPixels1080, zip, i, user, settings);
+                            qrCode.AddQRPngToZip("720", project.QRPixels720, zip, i, user, settings);
+                            qrCode.AddQRPngToZip("480", project.QRPixels480, zip, i, user, settings);
                         }
 
                         using (Stream entryStream = zip.CreateEntry(string.Format(settings.ZipFolderFileName, i) + string.Format(settings.ZipXmlFileName, i), CompressionLevel.Fastest).Open())
@@ -119,14 +119,14 @@ namespace FenveDex.Core.Services
             string name,
             int blockSize,
             ZipArchive archive,
-            int i,
+            int server,
             ProjectUser user,
             Settings settings)
         {
             byte[] qrResult = qrCode.GetGraphic(blockSize, new byte[] { 0, 0, 0, 255 }, new byte[] { 255, 255, 255, 255 }, true);
 
             using (Stream entryStream = archive.CreateEntry(
-                String.Format(settings.ZipFolderFileName, i) + String.Format(settings.QRFilePath, user.Key, name), 
+                String.Format(settings.ZipFolderFileName, server) + String.Format(settings.QRFilePath, user.Key, name), 
                 CompressionLevel.Fastest).Open())
             {
                 entryStream.Write(qrResult);

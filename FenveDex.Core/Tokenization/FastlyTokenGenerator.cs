@@ -50,9 +50,9 @@ public class FastlyTokenGenerator
         }
     }
 
-    private string ByteArrayToString(byte[] ba)
+    private string ByteArrayToString(byte[] bytes)
     {
-        return BitConverter.ToString(ba).Replace("-", "");
+        return BitConverter.ToString(bytes).Replace("-", "");
     }
 
     private string GetQueryString()
@@ -79,6 +79,6 @@ public class FastlyTokenGenerator
         if (string.IsNullOrEmpty(config.StreamId))
             throw new Exception("Fastly Stream Id cannot be empty when creating tokenized stream");
 
-        return GetQueryString() + "~stream_id=" + config.StreamId;
+        return GetQueryString() + Delimiter + "stream_id=" + config.StreamId;
     }
 }
