@@ -138,9 +138,9 @@ namespace AspNetCore
                 WriteLiteral("</div>\r\n                <div class=\"col-4 js-content\">\r\n");
                 // Every match is written, so two stored rows with the same name and language show
                 // two inputs in one cell. Matching uses string equality and is case-sensitive.
-                foreach (var pages in Model.ProjectContents)
+                foreach (var content in Model.ProjectContents)
                 {
-                    if (field.Name == pages.Name && pages.Language == Model.DefaultLanguage)
+                    if (field.Name == content.Name && content.Language == Model.DefaultLanguage)
                     {
                         foundOriginal = true;
                         WriteLiteral("                            <input class=\"form-control\"");
@@ -148,7 +148,7 @@ namespace AspNetCore
                         // Write HTML-encodes the content. Stored markup such as the headings in
                         // the defaults appears as literal tags inside the text box rather than
                         // being rendered.
-                        WriteAttributeValue("", 9973, pages.Content, 9973, 16, false);
+                        WriteAttributeValue("", 9973, content.Content, 9973, 16, false);
                         EndWriteAttribute();
                         WriteLiteral(" />\r\n");
                     }
@@ -175,24 +175,24 @@ namespace AspNetCore
                 WriteAttributeValue("", 10351, Model.DefaultLanguage, 10351, 22, false);
                 EndWriteAttribute();
                 WriteLiteral(" style=\"display: none\">Save</button>\r\n                </div>\r\n\r\n");
-                foreach (var l in Model.OtherLanguages)
+                foreach (var language in Model.OtherLanguages)
                 {
                     // Must use the same filter as the header loop so each cell lands under its
                     // language heading.
-                    if (l.Name != Model.DefaultLanguage)
+                    if (language.Name != Model.DefaultLanguage)
                     {
                         // Reset for each language; otherwise a value found for an earlier language
                         // would suppress the fallback here.
                         foundOriginal = false;
                         WriteLiteral("                        <div class=\"col-4 js-content\">\r\n");
-                        foreach (var pages in Model.ProjectContents)
+                        foreach (var content in Model.ProjectContents)
                         {
-                            if (field.Name == pages.Name && pages.Language == l.Name)
+                            if (field.Name == content.Name && content.Language == language.Name)
                             {
                                 foundOriginal = true;
                                 WriteLiteral("                                    <input class=\"form-control\"");
                                 BeginWriteAttribute("value", " value=\"", 11070, "\"", 11094, 1);
-                                WriteAttributeValue("", 11078, pages.Content, 11078, 16, false);
+                                WriteAttributeValue("", 11078, content.Content, 11078, 16, false);
                                 EndWriteAttribute();
                                 WriteLiteral(" />\r\n");
                             }
@@ -213,7 +213,7 @@ namespace AspNetCore
                         WriteAttributeValue("", 11490, field.Name, 11490, 10, false);
                         EndWriteAttribute();
                         BeginWriteAttribute("language", " language=\"", 11501, "\"", 11526, 1);
-                        WriteAttributeValue("", 11512, l.Name, 11512, 14, false);
+                        WriteAttributeValue("", 11512, language.Name, 11512, 14, false);
                         EndWriteAttribute();
                         WriteLiteral(" style=\"display: none\">Save</button>\r\n                        </div>\r\n");
                     }

@@ -295,8 +295,8 @@ WriteAttributeValue("", 2439, Model.AnotherDeviceBackgroundStyle, 2439, 35, fals
 #nullable restore
 #line 58 "/Views/User/WatchLayout.TALRERIO.partial.cshtml"
       
-        // The chat partial is chosen by ChatSetting. Private renders ChatPrivate.partial and
-        // TALRERIOGroup renders ChatGroup.partial. Any other value renders no chat at all.
+        // The chat partial is chosen by ChatSetting. PrivateChat renders ChatPrivate.partial and
+        // GroupChat renders ChatGroup.partial. Any other value renders no chat at all.
         if (Model.Project.ChatSetting == ChatSetting.PrivateChat)
         {
 
@@ -753,8 +753,8 @@ WriteAttributeValue("", 5719, artistProfile.WebsiteUrl, 5719, 19, false);
                  // OrderBy, ties kept in list order.
                  foreach (ProjectInfoSection infoSection in Model.Project.ProjectInfoSections.OrderBy(s => s.OrderBy))
                 {
-                    // Sections that are not MobileOnly render as a plain list. A Hidden section
-                    // also gets the mobile-hide class. MobileOnly sections take the else branch
+                    // Sections that are not Collapse render as a plain list. A Hidden section
+                    // also gets the mobile-hide class. Collapse sections take the else branch
                     // and render as a collapsible block with a toggle header.
                     if (infoSection.MobileState != InfoSectionMobileState.Collapse)
                     {
@@ -767,7 +767,7 @@ WriteAttributeValue("", 5719, artistProfile.WebsiteUrl, 5719, 19, false);
             WriteAttributeValue("", 8569, "info-section", 8569, 12, true);
 #nullable restore
 #line 154 "/Views/User/WatchLayout.TALRERIO.partial.cshtml"
-// Only the Hidden state adds mobile-hide here. MobileOnly never reaches this branch.
+// Only the Hidden state adds mobile-hide here. Collapse never reaches this branch.
 WriteAttributeValue(" ", 8581, infoSection.MobileState == InfoSectionMobileState.Hidden ? "mobile-hide" : "", 8582, 80, false);
 
 #line default
@@ -833,7 +833,7 @@ WriteAttributeValue(" ", 8581, infoSection.MobileState == InfoSectionMobileState
 #line default
 #line hidden
 #nullable disable
-            // A MobileOnly section gets a toggle header and a panel that is rendered expanded
+            // A Collapse section gets a toggle header and a panel that is rendered expanded
             // ("collapse show").
             WriteLiteral("                        <ul class=\"info-section section-break\">\r\n                            <!-- Button for mobile -->\r\n                            <li class=\"info-headline mobile-info\" data-toggle=\"collapse\"");
             BeginWriteAttribute("href", " href=\"", 9412, "\"", 9468, 1);
