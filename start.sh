@@ -5,4 +5,4 @@ set -euo pipefail
 cd "$(dirname "$0")"
 bash scripts/services.sh install mariadb smtp s3 eventbrite
 dotnet dev-certs https >/dev/null
-cd 003_FenveDex/src && exec dotnet run -- --S3:ServiceUrl=http://127.0.0.1:4568 --S3:AccessKey=S3RVER --S3:SecretKey=S3RVER --EventBrite:ApiUrl=http://127.0.0.1:5002
+cd FenveDex.Web && exec dotnet run -- --S3:ServiceUrl=http://127.0.0.1:4568 --S3:AccessKey=S3RVER --S3:SecretKey=S3RVER --EventBrite:ApiUrl=http://127.0.0.1:5002
