@@ -36,11 +36,11 @@ namespace FenveDex.Web
         {
             get
             {
-                // WebRTC streams use the viewer's own link, so User must be loaded; other stream
+                // Individual streams use the viewer's own link, so User must be loaded; other stream
                 // types share the project's anonymous link.
                 string url = (Project.StreamType == StreamType.UserAccountsWithIndividualStreams) ? User.WatchUrl : Project.AnonymousStreamUrl;
 
-                // The link is tokenized only for Widevine projects with a secure-token secret set;
+                // The link is tokenized only for WowzaSecureToken projects with a secure-token secret set;
                 // otherwise it is returned unchanged.
                 if (Project.DRMType == DRMType.WowzaSecureToken
                     && !string.IsNullOrEmpty(Project.WowzaSecureTokenSecret)
@@ -257,12 +257,10 @@ namespace FenveDex.Web
                 if (questionIds.Count() > 0)
                 {
                     
-                    List<Question> res = await db.Questions
+                    Replies = await db.Questions
                         .Include(q => q.User)
                         .Where(q => questionIds.Contains(q.ResponseToId.Value))
                         .ToListAsync();
-
-                    Replies = res;
                 }
             }
             
@@ -305,12 +303,10 @@ namespace FenveDex.Web
                 if (questionIds.Count() > 0)
                 {
                     
-                    List<Question> res = await db.Questions
+                    Replies = await db.Questions
                         .Include(q => q.User)
                         .Where(q => questionIds.Contains(q.ResponseToId.Value))
                         .ToListAsync();
-
-                    Replies = res;
                 }
             }
         }
@@ -342,11 +338,10 @@ namespace FenveDex.Web
                 var questionIds = User.Questions.Where(p => p.ProjectId == project.ProjectId).Select(q => q.QuestionId);
                 if (questionIds.Count() > 0)
                 {
-                    List<Question> res = await db.Questions
+                    Replies = await db.Questions
                         .Include(q => q.User)
                         .Where(q => questionIds.Contains(q.ResponseToId.Value))
                         .ToListAsync();
-                    Replies = res;
                 }
             }
             Project = project;

@@ -93,8 +93,8 @@ namespace FenveDex.Web.Controllers
 
             if (project.ProjectTags != null)
             {
-                var pTags = project.ProjectTags.Split(",");
-                foreach (var tag in pTags)
+                var tags = project.ProjectTags.Split(",");
+                foreach (var tag in tags)
                 {
                     var count = db.Tags.Where(t => t.Name == tag).Count();
                     if (count == 0)
@@ -117,7 +117,7 @@ namespace FenveDex.Web.Controllers
             {
                 projectAdminService.SetDefaults(project);
 
-                // ParentProjectId is only allowed on VOD streams
+                // ParentProjectId is only allowed on UserAccounts streams
                 if (project.StreamType != StreamType.UserAccounts)
                 {
                     project.ParentProjectId = null;
@@ -353,13 +353,13 @@ namespace FenveDex.Web.Controllers
             {
                 return Content("You need at least one user added to the project to test the email");
             }
-            var user = User.Id();
-            var dbu = db.Users.Find(user);
+            var userId = User.Id();
+            var identityUser = db.Users.Find(userId);
 
             var projectUser = project.Users.First();
             emailer.SendInviteEmail(project, new UserNotifierResult()
             {
-                Email = dbu.Email,
+                Email = identityUser.Email,
                 Key = projectUser.Key,
                 Name = projectUser.FullName,
                 Password = "dummy-password",
@@ -505,17 +505,17 @@ namespace FenveDex.Web.Controllers
                     LockoutEnabled = false,
                     SecurityStamp = Guid.NewGuid().ToString()
                 };
-                var hashPassword = new PasswordHasher<IdentityUser>();
-                var passwordHash = hashPassword.HashPassword(user, model.Password);
+                var passwordHasher = new PasswordHasher<IdentityUser>();
+                var passwordHash = passwordHasher.HashPassword(user, model.Password);
                 user.PasswordHash = passwordHash;
-                var delegateResult = await userManager.CreateAsync(user);
-                if (delegateResult.Succeeded)
+                var createResult = await userManager.CreateAsync(user);
+                if (createResult.Succeeded)
                 {
                     await userManager.AddToRoleAsync(user, "admin");
                 }
                 else
                 {
-                    ModelState.AddModelError("CreatingUser", "Error creating user: " + string.Join(", ", delegateResult.Errors.Select(e => e.Description)));
+                    ModelState.AddModelError("CreatingUser", "Error creating user: " + string.Join(", ", createResult.Errors.Select(e => e.Description)));
                     return View("AdminUserAdd", model);
                 }
             }
@@ -528,8 +528,8 @@ namespace FenveDex.Web.Controllers
                 {
                     await userManager.RemovePasswordAsync(user);
                 }
-                var hashPassword = new PasswordHasher<IdentityUser>();
-                var passwordHash = hashPassword.HashPassword(user, model.Password);
+                var passwordHasher = new PasswordHasher<IdentityUser>();
+                var passwordHash = passwordHasher.HashPassword(user, model.Password);
                 user.PasswordHash = passwordHash;
                 await db.SaveChangesAsync();
             }

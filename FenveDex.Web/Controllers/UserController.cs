@@ -234,7 +234,7 @@ namespace FenveDex.Web.Controllers
                 return Redirect(string.Format("https://{0}{1}", project.Domain.DomainName, Request.Path));
             }
 
-            // User and Private stream types never use this anonymous path.
+            // UserAccounts and UserAccountsWithIndividualStreams projects never use this anonymous path.
             if (project.StreamType == StreamType.UserAccounts)
             {
                 return Redirect($"/play/{projectKey}");
@@ -252,7 +252,7 @@ namespace FenveDex.Web.Controllers
             model.Project = project;
 
             // The password gate applies only when a password is set and either chat is not
-            // Archived or Open, or nicknames are not Required. Projects with nickname-required
+            // PrivateChat or GroupChat, or nicknames are not Default. Projects with nickname-required
             // chat skip this branch, and their password is checked on the choose-nickname form
             // instead.
             if (!String.IsNullOrWhiteSpace(model.Project.AnonymousPassword) && ((model.Project.ChatSetting != ChatSetting.PrivateChat && model.Project.ChatSetting != ChatSetting.GroupChat) || model.Project.NickNameSetting != NickNameSetting.Default))

@@ -188,10 +188,10 @@ namespace FenveDex.Web.Hubs
                 return SendError(project.GetString(nameof(ContentString.Chat_Error_Access_Denied), "English"));
             }
 
-            var eitherUser = true; //either moderator or question author
-            if (question.User != null && question.User.ChatKey == userChatKey) { eitherUser = false;}
+            var notAuthor = true; //either moderator or question author
+            if (question.User != null && question.User.ChatKey == userChatKey) { notAuthor = false;}
 
-            if (eitherUser && !await CheckModAccess(rootProjectId))
+            if (notAuthor && !await CheckModAccess(rootProjectId))
             {
                 return SendError(Strings.Get(question.ProjectId, nameof(ContentString.Chat_Error_Access_Denied), "English"));
             }

@@ -37,7 +37,7 @@ namespace FenveDex.Web.Controllers.Admin
         private readonly Db db;
         private UserManager<IdentityUser> userManager;
         private IProjectCache projectCache;
-        private ProjectUserService userService;
+        private ProjectUserService projectUserService;
         private IHubContext<DynamicEventHub, IDynamicEventHubClient> dynamicEventHub;
         private EventBriteTicketService eventBriteTicketService;
         private EventBriteService eventBriteService;
@@ -47,7 +47,7 @@ namespace FenveDex.Web.Controllers.Admin
         Db db,
         UserManager<IdentityUser> userManager,
         IProjectCache projectCache,
-        ProjectUserService userService,
+        ProjectUserService projectUserService,
         IHubContext<DynamicEventHub, IDynamicEventHubClient> dynamicEventHub,
         EventBriteTicketService eventBriteTicketService,
         EventBriteService eventBriteService,
@@ -56,7 +56,7 @@ namespace FenveDex.Web.Controllers.Admin
             this.db = db;
             this.userManager = userManager;
             this.projectCache = projectCache;
-            this.userService = userService;
+            this.projectUserService = projectUserService;
             this.dynamicEventHub = dynamicEventHub;
             this.eventBriteTicketService = eventBriteTicketService;
             this.eventBriteService = eventBriteService;
@@ -219,8 +219,8 @@ namespace FenveDex.Web.Controllers.Admin
                 || origOpenDate != project.OpenDate
                 || origHasCountdown != project.HasCountdown)
                 {
-                    var e = await projectCache.GetOrCreateDynamicEvent(project.Key, db);
-                    await dynamicEventHub.Clients.Group("event-" + project.Key).EventUpdate(e);
+                    var dynamicEvent = await projectCache.GetOrCreateDynamicEvent(project.Key, db);
+                    await dynamicEventHub.Clients.Group("event-" + project.Key).EventUpdate(dynamicEvent);
                 }
             }
 
@@ -565,7 +565,7 @@ namespace FenveDex.Web.Controllers.Admin
             {
                 return Redirect("/admin/no-access");
             }
-            var mode = int.Parse((string)Request.Form["mode"]);          
+            var mode = int.Parse(Request.Form["mode"]);          
             Utility.Sql.ExecuteNonQuery("UPDATE Questions SET ResponseToId = NULL WHERE ProjectId = {0} AND ResponseToId IS NOT NULL;", projectId);
             Utility.Sql.ExecuteNonQuery("DELETE FROM Questions WHERE ProjectId = {0};", projectId);
             if(mode == 2)
@@ -610,7 +610,7 @@ namespace FenveDex.Web.Controllers.Admin
         [Route("project/{projectId}/users/{projectUserId}")]
         [HttpPost]
         [ValidateAntiForgeryToken]
-        public async Task<IActionResult> UserAddPost(int projectId, int projectUserId)
+        public async Task<IActionResult> UserViewPost(int projectId, int projectUserId)
         {
             if (!HasAccess(projectId))
             {
@@ -688,7 +688,7 @@ namespace FenveDex.Web.Controllers.Admin
 
             Project project = (await db.Projects.FindAsync(model.ProjectId))!;
 
-            var result = await userService.CreateUser(project, model);
+            var result = await projectUserService.CreateUser(project, model);
             if (!result.Success)
             {
                 ModelState.AddModelError("UserAdd", "Failed to add user: " + result.Error);
@@ -711,10 +711,8 @@ namespace FenveDex.Web.Controllers.Admin
             {
                 return Redirect("/admin/no-access");
             }
-            ProjectUser? projectUser = await db.ProjectUsers
+            ProjectUser? user = await db.ProjectUsers
             .FirstOrDefaultAsync(u => u.ProjectUserId == projectUserId && u.ProjectId == projectId);
-
-            ProjectUser? user = projectUser;
 
             if (user == null)
             {
@@ -752,11 +750,9 @@ namespace FenveDex.Web.Controllers.Admin
             {
                 return Redirect("/admin/no-access");
             }
-            ProjectUser? projectUser = await db.ProjectUsers
+            ProjectUser? user = await db.ProjectUsers
             .Include(u => u.User)
             .FirstOrDefaultAsync(u => u.ProjectUserId == projectUserId && u.ProjectId == projectId);
-
-            ProjectUser? user = projectUser;
 
             if (user == null)
             {
@@ -833,7 +829,7 @@ namespace FenveDex.Web.Controllers.Admin
                             {
                                 var password = csv.GetField("Password");
                                 var emailGreeting = csv.GetField("EmailGreeting");
-                                var result = await userService.CreateUser(project, new UserAddModel()
+                                var result = await projectUserService.CreateUser(project, new UserAddModel()
                                 {
                                     FullName = csv.GetField("Name"),
                                     Email = csv.GetField("Email").Trim(),
